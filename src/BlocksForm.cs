@@ -16,9 +16,19 @@ namespace SerialMon
 		public NineRays.Windows.Forms.FlyGrid flgBlocks;
 		private NineRays.Windows.Forms.Grids.Column fgcBlocksBlockNo;
 		private NineRays.Windows.Forms.Grids.Column fgcBlocksType;
+		private NineRays.Windows.Forms.Grids.Column fgcBlocksCount;
 		private NineRays.Windows.Forms.Grids.Column fgcBlocksFaulty;
 		private NineRays.Windows.Forms.Grids.Column fgcBlocksValue;
 		private System.ComponentModel.Container components;
+		/// <summary>
+		/// Where each value stands in a Blocks row, in the order of the grid's columns; the
+		/// block's DetailsForm follows the last column.
+		/// </summary>
+		public readonly int columnBlocksBlockNo = 0;
+		public readonly int columnBlocksCount = 2;
+		public readonly int columnBlocksFaulty = 3;
+		public readonly int columnBlocksValue = 4;
+		public readonly int columnBlocksMax = 5;
 
 		public BlocksForm()
 		{
@@ -39,6 +49,7 @@ namespace SerialMon
 			this.flgBlocks = new NineRays.Windows.Forms.FlyGrid();
 			this.fgcBlocksBlockNo = new NineRays.Windows.Forms.Grids.Column();
 			this.fgcBlocksType = new NineRays.Windows.Forms.Grids.Column();
+			this.fgcBlocksCount = new NineRays.Windows.Forms.Grids.Column();
 			this.fgcBlocksFaulty = new NineRays.Windows.Forms.Grids.Column();
 			this.fgcBlocksValue = new NineRays.Windows.Forms.Grids.Column();
 			((System.ComponentModel.ISupportInitialize)(this.flgBlocks)).BeginInit();
@@ -53,6 +64,7 @@ namespace SerialMon
 			this.flgBlocks.Columns.Items.AddRange(new NineRays.Windows.Forms.Grids.Column[] {
 																								this.fgcBlocksBlockNo,
 																								this.fgcBlocksType,
+																								this.fgcBlocksCount,
 																								this.fgcBlocksFaulty,
 																								this.fgcBlocksValue});
 			this.flgBlocks.Columns.Options = (NineRays.Windows.Forms.Grids.ColumnsOptions)(NineRays.Windows.Forms.Grids.ColumnsOptions.Sizable | NineRays.Windows.Forms.Grids.ColumnsOptions.ShowMovingIndicator | NineRays.Windows.Forms.Grids.ColumnsOptions.FillsLastColumn | NineRays.Windows.Forms.Grids.ColumnsOptions.Reorderable | NineRays.Windows.Forms.Grids.ColumnsOptions.MovingImage | NineRays.Windows.Forms.Grids.ColumnsOptions.ContinousColumnFollow | NineRays.Windows.Forms.Grids.ColumnsOptions.HDividers | NineRays.Windows.Forms.Grids.ColumnsOptions.VDividers);
@@ -78,6 +90,12 @@ namespace SerialMon
 			// 
 			this.fgcBlocksType.Caption = "Type";
 			this.fgcBlocksType.ImageKey = null;
+			// 
+			// fgcBlocksCount
+			// 
+			this.fgcBlocksCount.Caption = "Count";
+			this.fgcBlocksCount.ImageKey = null;
+			this.fgcBlocksCount.Width = 50;
 			// 
 			// fgcBlocksFaulty
 			// 
@@ -119,11 +137,11 @@ namespace SerialMon
 		{
 			if ( node != null )
 			{
-				// Each row value is an object array whose fifth element holds that block's
-				// DetailsForm; other row shapes fail the cast.
+				// Each row value is an object array whose element at columnBlocksMax holds that
+				// block's DetailsForm; other row shapes fail the cast.
 				object[]  val = (object[])node.Value;
-				( (DetailsForm)val[4] ).Show();
-				( (DetailsForm)val[4] ).BringToFront();
+				( (DetailsForm)val[columnBlocksMax] ).Show();
+				( (DetailsForm)val[columnBlocksMax] ).BringToFront();
 			}
 		}
 

@@ -634,8 +634,8 @@ namespace SerialMon
 					Global.frmEvents.flyGrid.Rows.Items.Add(nodenew);
 					if (Global.frmEvents.chkScroll.Checked && this.Visible)
 					{
-                        Global.frmEvents.flyGrid.Selected = nodeitem;
-						nodeitem.Selected = false;
+                        Global.frmEvents.flyGrid.Selected = nodenew;
+						nodenew.Selected = false;
 					}
 				}
 				if (status != -1)

@@ -35,7 +35,7 @@ namespace SerialMon
           "IDM P1", "IDM P2P3", "IDS P1", "IDS P2P3", "DVM P1", "DVM P2P3", "PCM P1",
           "PCM P2P3", "ERMI", "ERMA", "ERMD", "PMRI", "PMRV", "DVL P1", "DVL P2P3",
           "PCT P1", "PCT P2P3", "ERMIR", "ERMFD", "ERMC",
-          "AVM CCR1", "AVM CCR2", "AVS CCR1", "AVS CCR2", "IDM CCR1", "IDM CCR2", 
+          "AVM CCR1", "AVM CCR2", "AVS CCR1", "AVS CCR2", "IDM CCR1", "IDM CCR2", "IDS CCR1", "IDS CCR2",
           "DVM CCR1", "DVM CCR2", "PCM CCR1", "PCM CCR2", "DVL CCR1", "DVL CCR2",
           "PCT CCR1", "PCT CCR2"};
 
@@ -96,6 +96,7 @@ namespace SerialMon
         "Analog Value Message without Status (CCR1)", "Analog Value Message without Status (CCR2)",
         "Analog Value Message with Status (CCR1)", "Analog Value Message with Status (CCR2)",
         "Indication Message without Status (CCR1)", "Indication Message without Status (CCR2)",
+        "Indication Message with Status (CCR1)", "Indication Message with Status (CCR2)",
         "Digital Value Message (CCR1)", "Digital Value Message (CCR2)", "Pulse Counter Message (CCR1)",
         "Pulse Counter Message (CCR2)", "Digital Value Long Message (CCR1)", "Digital Value Long Message (CCR2)",
         "Pulse Counter Telegram (CCR1)", "Pulse Counter Telegram (CCR2)" };
@@ -1121,7 +1122,7 @@ namespace SerialMon
                   faulty = ToBin(status, 16);
                 }
                 string value = ToBin (valu, 16);
-                RP570_DetailsForm df = new RP570_DetailsForm();
+                DetailsForm df = new DetailsForm();
                 df.blockno = blockno;
                 df.blocktype = datatype.idm;
                 df.Text = "Block details: " + blocknostr;
@@ -1181,8 +1182,8 @@ namespace SerialMon
           string valustr = AnalogToString (valu);
 
           Node datanode = new Node((object)new object[] { datetime, fcode, statusstr, valustr });
-          ((RP570_DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).UpdateAVM (datetime, valu, status);
-          ((RP570_DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).fgrHistory.Rows.Items.Add(datanode);
+          ((DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).UpdateAVM (datetime, AnalogToLong (valu), status);
+          ((DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).fgrHistory.Rows.Items.Add(datanode);
         }
 
         /// <summary>
@@ -1223,7 +1224,7 @@ namespace SerialMon
                     faulty = StatusToString(status);
                 }
                 string value = AnalogToString(valu);
-                RP570_DetailsForm df = new RP570_DetailsForm();
+                DetailsForm df = new DetailsForm();
                 df.blockno = blockno;
                 df.blocktype = datatype.avm;
                 df.Text = "Details: " + blocknostr;
@@ -1283,8 +1284,8 @@ namespace SerialMon
         string valustr = ToBin(valu, 16);
 
         Node datanode = new Node((object)new object[] { datetime, fcode, faultystr, valustr });
-        ((RP570_DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).UpdateIDM(datetime, valu, status);
-        ((RP570_DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).fgrHistory.Rows.Items.Add(datanode);
+        ((DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).UpdateIDM(datetime, valu, status);
+        ((DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).fgrHistory.Rows.Items.Add(datanode);
       }
 
       private ToolStripMenuItem mnuFileRP570;
@@ -1398,8 +1399,8 @@ namespace SerialMon
       }
 
       private void mnuViewRP570Events_Click(object sender, EventArgs e) {
-        Global.frmRP570_Events.Show();
-        Global.frmRP570_Events.BringToFront();
+        Global.frmEvents.Show();
+        Global.frmEvents.BringToFront();
      }
 
       private void mnuViewRP570Prefs_Click (object sender, EventArgs e) {
