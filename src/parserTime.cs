@@ -670,7 +670,7 @@ namespace SerialMon
 		}
 
 		/// <summary>
-		/// The time comes first here, at offsets 0 to 11 with milliseconds after the dot. The date
+		/// The time comes first here, at offsets 0 to 10 with hundredths after the dot. The date
 		/// dd/mm/yy follows at offsets 12 to 19.
 		/// </summary>
 		private void Analyze_RCC8000(ref byte[] packet, ref string datetxt, ref string timetxt)
@@ -682,7 +682,7 @@ namespace SerialMon
 			timetxt = "" + (char)packet[0] + (char)packet[1];
 			timetxt += ":" + (char)packet[3] + (char)packet[4];
 			timetxt += ":" + (char)packet[6] + (char)packet[7];
-			timetxt += "." + (char)packet[9] + (char)packet[10] + (char)packet[11];
+			timetxt += "." + (char)packet[9] + (char)packet[10];
 		}
 
 		private void Analyze_Unknown(ref byte[] packet, ref string datetxt, ref string timetxt)

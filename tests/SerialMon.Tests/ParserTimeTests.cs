@@ -15,7 +15,7 @@ namespace SerialMon.Tests
 		[InlineData("T:26:12:18:05:12:34:56\r\n", "Computime", "12:34:56")]
 		[InlineData("\u0002D:18.12.26;T:5;U:12.34.56;    \u0003", "Meinberg Standard", "12:34:56")]
 		[InlineData("\u00026543218121625\u0003", "Wharton", "12:34:56")]
-		[InlineData("12/34/56.78/18/12/26 UTC 1 2 \r\n", "RCC8000 Type 2", "12:34:56.78/")]
+		[InlineData("12/34/56.78/18/12/26 UTC 1 2 \r\n", "RCC8000 Type 2", "12:34:56.78")]
 		public void EachFormatGivesItsProtocolDateAndTime(string telegram, string protocol, string time)
 		{
 			SelectProtocol("Time");
