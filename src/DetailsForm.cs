@@ -532,6 +532,7 @@ namespace SerialMon
 			if (Global.csvfile != null)
 			{
 				Global.csvfile.BaseStream.Seek(0, SeekOrigin.Begin);
+				Global.csvfile.DiscardBufferedData();
 				string txt;
 				while ((txt = Global.csvfile.ReadLine()) != null)
 				{
@@ -558,6 +559,7 @@ namespace SerialMon
 			if (Global.csvfile != null)
 			{
 				Global.csvfile.BaseStream.Seek(0, SeekOrigin.Begin);
+				Global.csvfile.DiscardBufferedData();
 				string txt;
 				while ((txt = Global.csvfile.ReadLine()) != null)
 				{
@@ -590,7 +592,7 @@ namespace SerialMon
 			// Scales around the range centre: for range 0 to 100 the step is 100/4000 = 0.025 and
 			// the centre 50, so raw 2000 shows 100 and raw -2000 shows 0.
 			float max = this.rangemax - this.rangemin;
-			float min = (this.rangemax + this.rangemin) / 2;
+			float min = (this.rangemax + this.rangemin) / 2f;
 			max /= 4000;
 			max = (max * val) + min;
 			txtRealValue.Text = max.ToString();

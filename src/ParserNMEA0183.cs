@@ -129,8 +129,10 @@ namespace SerialMon
                         break;
                     // Standard RMC field order: 1 UTC time, 2 status, 3 latitude, 4 N/S, 5
                     // longitude, 6 E/W, 7 speed over ground, 8 course, 9 date. Only the values are
-                    // shown here. Status and hemisphere letters are not displayed.
+                    // shown here. Status and hemisphere letters are not displayed, and a sentence cut
+                    // short before the date fills nothing.
                     case "RMC":
+                        if (data.Length < 10) break;
                         Global.frmNMEA0183.SetFormText(ref Global.frmNMEA0183.txtTime, data[1]);
                         Global.frmNMEA0183.SetFormText(ref Global.frmNMEA0183.txtLat, data[3]);
                         Global.frmNMEA0183.SetFormText(ref Global.frmNMEA0183.txtLon, data[5]);

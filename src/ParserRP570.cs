@@ -134,7 +134,8 @@ namespace SerialMon
 
             // A variable frame is 0x68, L, L, 0x68, L bytes of data, a checksum and 0x16, so it is
             // L + 6 bytes long. For example, L = 3 gives a 9-byte frame with the 0x16 at offset 8.
-            if (length - start - L >= 6 && buffer[start + 5 + L] == 0x16) {
+            // The data starts with the address and control bytes, so L is at least 2.
+            if (L >= 2 && length - start - L >= 6 && buffer[start + 5 + L] == 0x16) {
               return L + 6;
             }
           }
@@ -213,16 +214,17 @@ namespace SerialMon
 
       /// <summary>
       /// Builds a variable frame around cmd. The layout is 0x68, length, length, 0x68, RTU address,
-      /// the cmd bytes, a sum of the cmd bytes, then 22. That is cmd.Length + 7 bytes in total.
+      /// the cmd bytes, a sum of the address and cmd bytes, then 22. The length counts the address
+      /// and cmd bytes, as in every variable frame. That is cmd.Length + 7 bytes in total.
       /// </summary>
       public void SendReply (byte[] cmd) {
         byte[] reply = new byte[cmd.Length + 7];
         reply[0] = 0x68;
-        reply[1] = (byte)cmd.Length;
-        reply[2] = (byte)cmd.Length;
+        reply[1] = (byte)(cmd.Length + 1);
+        reply[2] = (byte)(cmd.Length + 1);
         reply[3] = 0x68;
         reply[4] = (byte)Global.frmRP570_Prefs.nudRTU.Value;
-        byte chksum = 0;
+        byte chksum = reply[4];
         for (int i=0; i < cmd.Length; i++) {
           reply[5 + i] = cmd[i];
           chksum += cmd[i];
@@ -1376,12 +1378,13 @@ namespace SerialMon
 
       /// <summary>
       /// The menu item toggles. When checked, the chosen CSV reader is kept in Global.csvfile;
-      /// unchecking sets it to null.
+      /// unchecking closes it and sets it to null.
       /// </summary>
       private void mnuFileRP570OpenCSV_Click(object sender, EventArgs e) {
 
           if (mnuFileRP570OpenCSV.Checked) {
             mnuFileRP570OpenCSV.Checked = false;
+            Global.csvfile.Close();
             Global.csvfile = null;
           }
           else {

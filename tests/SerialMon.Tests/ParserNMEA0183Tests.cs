@@ -21,6 +21,11 @@ namespace SerialMon.Tests
 			Assert.Equal(1, form.flgMsgTypes.Rows.Items.Count);
 			Assert.Equal(2, Row(form.flgMsgTypes, 0)[1]);
 			Assert.Equal("123520", form.txtTime.Text);
+
+			// An RMC sentence cut short still adds its row, and leaves the window as it was.
+			Receive("$GPRMC,123522,A\r\n");
+			Assert.Equal(4, PacketCount);
+			Assert.Equal("123520", form.txtTime.Text);
 		}
 	}
 }

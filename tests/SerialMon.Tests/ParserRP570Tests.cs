@@ -72,7 +72,9 @@ namespace SerialMon.Tests
 		public void TheCsvNameFileNamesBitsScalesValuesAndLogsEvents()
 		{
 			string path = Path.GetTempFileName();
-			File.WriteAllLines(path, new[] { "AVM;7;;Temperature;0;100;C", "IDM1;5;0;Breaker open", "IDM2;5;4;Switch position" });
+			// Longer than the reader's buffer, so each lookup must read the file from its top again.
+			File.WriteAllLines(path, new[] { "IDM1;5;0;Breaker open", "AVM;7;;Temperature;0;100;C", "IDM2;5;4;Switch position" }
+				.Concat(Enumerable.Range(0, 100).Select(i => "IDM1;99;" + i + ";Spare")));
 			Global.csvfile = new StreamReader(path);
 
 			Receive(Variable(1, 0x2c, 7, 0x00, 0x08, 0x30));           // AVS: 0x830 is -49

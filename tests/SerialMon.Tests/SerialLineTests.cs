@@ -87,6 +87,9 @@ namespace SerialMon.Tests
 			device.Write(Fixed(7, 0x06), 0, 5);
 			Assert.Equal(Fixed(7, 0xb1), Read(5));
 			Item(Global.frmMain.mnuFile, "Stop polling").PerformClick();
+			// A variable command counts the address in its length and its sum.
+			((ParserRP570)Global.parser).SendReply(new byte[] { 0x31, 5 });
+			Assert.Equal(Variable(7, 0x31, 5), Read(9));
 			Assert.Equal("EXR", PacketRow(0)[5]);
 		}
 
