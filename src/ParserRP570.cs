@@ -245,11 +245,11 @@ namespace SerialMon
       msgtype dir;
       msgmode mode = msgmode.unknown;
 
-      int rtu = (packet[0] );
-      int fc;
+      int rtu = packet[0];
+      int seq;
       string payload_str = "";
 
-      bool parity_ok = CheckChecksum(packet, checksum);
+      bool checksum_ok = CheckChecksum(packet, checksum);
 
       // For commands, bit 5 selects dialogue or monologue, and bits 6-7 are the sequence number
       // that SendReply puts there.
@@ -260,13 +260,13 @@ namespace SerialMon
         else
           mode = msgmode.monologue;
         // Holds the 2-bit sequence number (0-3). It is shown in the Seq column for commands only.
-        fc = (packet[1] & 0xc0) >> 6; // FCV sequence ctrl
+        seq = (packet[1] & 0xc0) >> 6; // FCV sequence ctrl
       }
       else {
         // Responses have bit 0 clear, so the response switch below matches on the whole control
         // byte, and every case value is even.
         dir = msgtype.response;
-        fc = 0;
+        seq = 0;
       }
       fncode = FCode.unknown;
 
@@ -414,7 +414,7 @@ namespace SerialMon
 
       // A checksum error overrides the direction colour, so a bad response shows orange rather
       // than gray.
-      if (parity_ok==false)
+      if (checksum_ok==false)
           packetcolor = Color.Orange; 
 
       string rtu_str = rtu.ToString();
@@ -423,11 +423,9 @@ namespace SerialMon
       string fc_str = FCodeShortNames[(int)fncode];
       string seq_str = "";
       string mode_str = "";
-      msgmode femti;
       if (dir == msgtype.command) {
-        seq_str = fc.ToString ();
-        femti = mode;
-        switch (femti) {
+        seq_str = seq.ToString ();
+        switch (mode) {
           case msgmode.dialogue:
             mode_str = "D";
             break;
@@ -451,10 +449,9 @@ namespace SerialMon
         , packetcolor);
       
       // Send RB telegram next after an executed response
-      FCode fc0 = fncode;
       // Once an Executed Response has been seen, the timer polls with RB instead of SCI. Only this
       // switch changes the step, and only to rb.
-      switch (fc0) {
+      switch (fncode) {
         case FCode.exr:
           current_rp570_step = rp570_step.rb;
           break;
@@ -803,8 +800,8 @@ namespace SerialMon
                         // first. For example, 05 12 34 gives "05=1234". A trailing partial record
                         // is ignored.
                         while (indx + 3 <= data.Length) {
-                            int block = (int)data[indx];
-                            long valu = (long)((data[indx + 1] << 8) | data[indx + 2]);
+                            int block = data[indx];
+                            long valu = (data[indx + 1] << 8) | data[indx + 2];
                             // -1 means "no status": the block's Faulty column keeps its previous
                             // text.
                             SetBinary(block, valu, -1, timestamp, fc);
@@ -828,7 +825,7 @@ namespace SerialMon
                         // Records are 5 bytes each: block, 16-bit status, then 16-bit value, all
                         // high byte first.
                         while (indx + 5 <= data.Length) {
-                            int block = (int)data[indx];
+                            int block = data[indx];
                             long status = ((long)data[indx + 1] << 8) | data[indx + 2];
                             long valu = ((long)data[indx + 3] << 8) | data[indx + 4];
                             SetBinary(block, valu, status, timestamp, fc);
@@ -852,8 +849,8 @@ namespace SerialMon
                         // next byte, then a 12-bit value. For example, 07 02 0F FF gives status 2
                         // and value 0xFFF.
                         while (indx + 4 <= data.Length) {
-                            int block = (int)data[indx];
-                            long st = (byte)(data[indx + 1] & 0x07);
+                            int block = data[indx];
+                            long st = data[indx + 1] & 0x07;
                             long valu = ((long)data[indx + 2] << 8) | data[indx + 3];
                             valu = valu & 0x0FFF;
                             result += block.ToString("d2") + "=" + AnalogToString(valu) + " (" + st.ToString ("X1") + ") ";
@@ -878,7 +875,7 @@ namespace SerialMon
                         // starting in the low nibble of the count byte. For example, 0x2A 0xBC
                         // 0xDE 0xF0 gives 0xABC for the block and 0xDEF for the block after it.
                         while (indx + 3 <= data.Length) {
-                            int block = (int)data[indx++];
+                            int block = data[indx++];
 
                             int num_blocks = data[indx] >> 4;
                             bool bit = true;
@@ -1099,16 +1096,16 @@ namespace SerialMon
             foreach (Node node in Global.frmRP570_Blocks.flgBlocks.Rows.Items) {
                 object[] cells = (object[])((NodeBase)node).Value;
 
-                if ((string)cells[(int)Global.frmRP570_Blocks.columnBlocksBlockNo] == blocknostr) {
+                if ((string)cells[Global.frmRP570_Blocks.columnBlocksBlockNo] == blocknostr) {
 
                     if (status != -1) {
-                      cells[(int)Global.frmRP570_Blocks.columnBlocksFaulty] = ToBin (status, 16);
+                      cells[Global.frmRP570_Blocks.columnBlocksFaulty] = ToBin (status, 16);
                     }
 
-                    cells[(int)Global.frmRP570_Blocks.columnBlocksValue] = ToBin (valu, 16);
+                    cells[Global.frmRP570_Blocks.columnBlocksValue] = ToBin (valu, 16);
                     // Count is the number of updates received for the block. A new row starts at
                     // 1.
-                    cells[(int)Global.frmRP570_Blocks.columnBlocksCount] = (int)cells[(int)Global.frmRP570_Blocks.columnBlocksCount] + 1;
+                    cells[Global.frmRP570_Blocks.columnBlocksCount] = (int)cells[Global.frmRP570_Blocks.columnBlocksCount] + 1;
 
                     AddBinaryLog(node, blockno, valu, status, datetime, fcode);
 
@@ -1175,8 +1172,6 @@ namespace SerialMon
         private void AddAnalogLog (Node node, int blockno, long valu, long status, DateTime datetime, FCode fcode) {
           object[] cells = (object[])((NodeBase)node).Value;
 
-          string fc = FCodeShortNames[(int)fcode];
-
           string statusstr = "";
           if (status != -1) {
             statusstr = StatusToString (status);
@@ -1184,8 +1179,8 @@ namespace SerialMon
           string valustr = AnalogToString (valu);
 
           Node datanode = new Node((object)new object[] { datetime, fcode, statusstr, valustr });
-          ((DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).UpdateAVM (datetime, AnalogToLong (valu), status);
-          ((DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).fgrHistory.Rows.Items.Add(datanode);
+          ((DetailsForm)cells[Global.frmRP570_Blocks.columnBlocksMax]).UpdateAVM (datetime, AnalogToLong (valu), status);
+          ((DetailsForm)cells[Global.frmRP570_Blocks.columnBlocksMax]).fgrHistory.Rows.Items.Add(datanode);
         }
 
         /// <summary>
@@ -1200,14 +1195,14 @@ namespace SerialMon
             foreach (Node node in Global.frmRP570_Blocks.flgBlocks.Rows.Items) {
                 object[] cells = (object[])((NodeBase)node).Value;
 
-                if ((string)cells[(int)Global.frmRP570_Blocks.columnBlocksBlockNo] == blocknostr) {
+                if ((string)cells[Global.frmRP570_Blocks.columnBlocksBlockNo] == blocknostr) {
 
                    if (status != -1) {
-                      cells[(int)Global.frmRP570_Blocks.columnBlocksFaulty] = StatusToString(status);
+                      cells[Global.frmRP570_Blocks.columnBlocksFaulty] = StatusToString(status);
                    }
 
-                    cells[(int)Global.frmRP570_Blocks.columnBlocksValue] = AnalogToString(valu);
-                    cells[(int)Global.frmRP570_Blocks.columnBlocksCount] = (int)cells[(int)Global.frmRP570_Blocks.columnBlocksCount] + 1;
+                    cells[Global.frmRP570_Blocks.columnBlocksValue] = AnalogToString(valu);
+                    cells[Global.frmRP570_Blocks.columnBlocksCount] = (int)cells[Global.frmRP570_Blocks.columnBlocksCount] + 1;
 
                     AddAnalogLog(node, blockno, valu, status, datetime, fcode);
 
@@ -1277,8 +1272,6 @@ namespace SerialMon
       private void AddBinaryLog(Node node, int blockno, long valu, long status, DateTime datetime, FCode fcode) {
         object[] cells = (object[])((NodeBase)node).Value;
 
-        string fc = FCodeShortNames[(int)fcode];
-
         string faultystr = "----------------";
         if (status != -1) {
           faultystr = ToBin(status, 16);
@@ -1286,8 +1279,8 @@ namespace SerialMon
         string valustr = ToBin(valu, 16);
 
         Node datanode = new Node((object)new object[] { datetime, fcode, faultystr, valustr });
-        ((DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).UpdateIDM(datetime, valu, status);
-        ((DetailsForm)cells[(int)Global.frmRP570_Blocks.columnBlocksMax]).fgrHistory.Rows.Items.Add(datanode);
+        ((DetailsForm)cells[Global.frmRP570_Blocks.columnBlocksMax]).UpdateIDM(datetime, valu, status);
+        ((DetailsForm)cells[Global.frmRP570_Blocks.columnBlocksMax]).fgrHistory.Rows.Items.Add(datanode);
       }
 
       private ToolStripMenuItem mnuFileRP570;
