@@ -466,13 +466,13 @@ namespace SerialMon
 					for(int i=0;i<16;i++)
 					{
 						string name="";
-						bool signledouble=false;
-						GetPropertiesIDM(blockno, i, ref name, ref signledouble);
+						bool doubleindication=false;
+						GetPropertiesIDM(blockno, i, ref name, ref doubleindication);
 						string numstr=i.ToString("d2");
 						string strSorD="";
 						string strFaulty="";
 						string strValue="";
-						if (signledouble)
+						if (doubleindication)
 						{
 							strSorD="D";
 							strFaulty="--";
@@ -591,11 +591,11 @@ namespace SerialMon
 			txtValue.Text = val.ToString();
 			// Scales around the range centre: for range 0 to 100 the step is 100/4000 = 0.025 and
 			// the centre 50, so raw 2000 shows 100 and raw -2000 shows 0.
-			float max = this.rangemax - this.rangemin;
-			float min = (this.rangemax + this.rangemin) / 2f;
-			max /= 4000;
-			max = (max * val) + min;
-			txtRealValue.Text = max.ToString();
+			float scaled = this.rangemax - this.rangemin;
+			float centre = (this.rangemax + this.rangemin) / 2f;
+			scaled /= 4000;
+			scaled = (scaled * val) + centre;
+			txtRealValue.Text = scaled.ToString();
 		}
 
 		public void UpdateIDM(DateTime dt, long val, long stat)
