@@ -22,7 +22,7 @@ namespace SerialMon
 
 		bool PrintableChar(byte b)
 		{
-			// printable characters, from firstPrintableChar to lastPrintableChar
+			// printable characters, from space (32) to tilde (126)
 
 			if (b < 32)
 				return false;

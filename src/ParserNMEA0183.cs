@@ -96,12 +96,6 @@ namespace SerialMon
             // skip parsing but still reach the grid below.
             if (packet[1] == 'G' && packet[2] == 'P')
             {
-                s = "";
-                s += (char)packet[3];
-                s += (char)packet[4];
-                s += (char)packet[5];
-
-
                 StringBuilder sb = new StringBuilder(packet.Length);
                 // Leaves out the last two bytes, the CR LF pair, so the final field does not carry
                 // the line ending.

@@ -490,7 +490,7 @@ namespace SerialMon
 
 		private bool PrintableChar(byte b)
 		{
-			// printable characters, from firstPrintableChar to lastPrintableChar
+			// printable characters, from space (32) to tilde (126)
 
 			if (b < 32)
 				return false;
@@ -524,7 +524,7 @@ namespace SerialMon
 
 			// SAT, UniErlangen, Meinberg, RCC8000
 
-			if (packet[0] == (byte)2)
+			if (packet[0] == 2)
 			{
 				// Meinberg Standard
 
